@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MoleManager : MonoBehaviour
+{
+    public void StartGame()
+    {
+    }
+}
