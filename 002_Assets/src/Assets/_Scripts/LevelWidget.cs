@@ -26,15 +26,15 @@ public class LevelWidget : BMRecycler
 
 		int level = CrossWordData.GetTotalLevel(packIdx, levelIdx);
 		float fontsize = 6f;
-		if(level < 9)
+		if(level < 10)
 		{
 			fontsize = 6f;
 		}
-		else if(level < 99)
+		else if(level < 100)
 		{
 			fontsize = 5.5f;
 		}
-		else if(level < 999)
+		else
 		{
 			fontsize = 4.5f;
 		}

@@ -55,7 +55,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
         mycoin.DisplayCoin();
         if(isRewardOver)
         {
-            if(Context.AdManager.IsPossibleToShowVideo())
+            if(PriveLio.Context.AdManager.IsPossibleToShowVideo())
             {
                 DWATTHelper.logEvent("VideoAds", new object[] { "Show", "miniGameContinue" });
                 isShowRewardBtn = true;
@@ -153,7 +153,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
 
             Vector3 startPos = coinIcon.transform.position;
             Vector3 middlePos = new Vector3(startPos.x + 1.0f, startPos.y - 1.0f, startPos.z);
-            mycoin.DisplayCoin(coinIcon, middlePos, coinCount: miniFamCoin, adjustAmount: 1.0f);
+            mycoin.DisplayCoin(coinIcon, middlePos, coinCount: miniFamCoin, scale: 1.0f);
             yield return new WaitForSeconds(1.5f);
         }
         else
@@ -175,7 +175,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
             Wallet.Save();
             Vector3 startPos = icon.transform.position;
             Vector3 middlePos = new Vector3(startPos.x + 1.0f, startPos.y + 1.0f, startPos.z);
-            mycoin.DisplayCoin(icon.gameObject, middlePos, coinCount: reward, adjustAmount: 1.0f);
+            mycoin.DisplayCoin(icon.gameObject, middlePos, coinCount: reward, scale: 1.0f);
             yield return new WaitForSeconds(1.5f);
         }
         else
@@ -222,7 +222,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
         else
         {
             videoBtn.SetActive(false);
-            Context.AdManager.ShowVideo("rvzone", (bool result) =>
+            PriveLio.Context.AdManager.ShowVideo("rvzone", (bool result) =>
             {
                 DWATTHelper.logEvent("VideoAds", new object[] { "Impression", "miniGameContinue" });
                 if (result)
@@ -253,7 +253,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
     void ShowVideoBtn()
     {
         isClaim = false;
-        if (Context.AdManager.IsPossibleToShowVideo())
+        if (PriveLio.Context.AdManager.IsPossibleToShowVideo())
         {
             videoBtn.SetActive(true);
             DWATTHelper.logEvent("VideoAds", new object[] { "Show", "miniGameContinue" });

@@ -50,6 +50,7 @@ public class MoveCoin : BMRecycler
       {
         spriteName = "img_coin_ms";
       }      
+      coin.SetSprite(spriteName);
     }else{
       scale = startScale;                 
       coin.scale = Vector3.one;

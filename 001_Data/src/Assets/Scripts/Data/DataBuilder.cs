@@ -596,7 +596,7 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel
 	{
 		return global::System.Array.IndexOf(knownTypes, type);
 	}
-	protected internal override void Serialize(int key, object value, global::ProtoBuf.ProtoWriter dest)
+	protected override void Serialize(int key, object value, global::ProtoBuf.ProtoWriter dest)
 	{
 		switch (key)
 		{
@@ -611,7 +611,7 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel
 			default: break;
 		}
 	}
-	protected internal override object Deserialize(int key, object value, global::ProtoBuf.ProtoReader source)
+	protected override object Deserialize(int key, object value, global::ProtoBuf.ProtoReader source)
 	{
 		switch (key)
 		{

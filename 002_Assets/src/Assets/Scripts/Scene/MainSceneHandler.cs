@@ -203,7 +203,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 	void OnEscape() {
 		if (isMinifarm)return;
 		BMSoundHelper.Play ("btn_click");
-		Scene.ShowPopup ("AlertPopup", ALERT.QUIT, OnCloseQuitePopup);
+		Scene.ShowPopup ("AlertPopup", ALERT.QUITGAME, OnCloseQuitePopup);
 	}
 
 	void QuitApplication(){

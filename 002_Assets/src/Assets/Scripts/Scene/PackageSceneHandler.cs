@@ -226,7 +226,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 	}
 
 	void OnCloseMiniFarm(object result){
-		if ((MINI_FARM)result != MINI_FARM.NONE) {
+		if (CrossWordData.GetMiniFarmStat() != MINI_FARM.NONE) {
 			StartCoroutine (CoLeavePackageScene ("MiniFarmScene", result));
 		}
 	}

@@ -260,13 +260,13 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
 			GameObject item = items [idx];
 			if (item.name == "pick") {
-				if (CrossWordData.IsPackClear (4)) {
+				if (CrossWordData.IsPackClear (3)) {
 					item.gameObject.SetActive (true);
 				} else {
 					item.gameObject.SetActive (false);
 				}
 			} else if(item.name == "drops") {
-				if (CrossWordData.IsPackClear (6)) {
+				if (CrossWordData.IsPackClear (5)) {
 					item.gameObject.SetActive (true);
 				} else {
 					item.gameObject.SetActive (false);

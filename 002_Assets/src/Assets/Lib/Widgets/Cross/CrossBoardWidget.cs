@@ -144,7 +144,7 @@ public class CrossBoardWidget : BMRecycler
 		}
 
 		seq.Insert(0f, HOTween.To(shadow, 0.3f, new TweenParms().Prop("color", new Color(0f, 0f, 0f, 0.5f))));
-		seq.Insert(0f, HOTween.To(letterText, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 255) / 255f)));
+		seq.Insert(0f, HOTween.To(letterText, 0.3f, new TweenParms().Prop("color", new Color(255, 255, 255, 255) / 255f)));
 
 		seq.Play();
 	}
@@ -477,7 +477,7 @@ public class CrossBoardWidget : BMRecycler
 		if(isUsingHint == true)
 			return;
 
-		if(moleWidget == null)
+		if(butterfly == null)
 		{
 			Butterfly bw = BMPool.GetItem<Butterfly>("butterfly", this.transform);
 			bw.ShowButterfly(this, butterflyIdx);

@@ -413,7 +413,7 @@ public class CrossWord : MonoBehaviour {
 		}
 	}
 	void OnCloseMiniFarmTutorial(object result) {
-		if (CrossWordData.GetMiniFarmStat() != MINI_FARM_STAT.IDLE) {
+		if (CrossWordData.GetMiniFarmStat() != MINI_FARM.NONE) {
 			Scene.SendMessage<PlayPopupHandler>("LeavePlayPopup", PLAY_CLOSE.MINIFARM);
 		}
 	}

@@ -15,7 +15,7 @@ public class CrossWordManager : MonoBehaviour {
 	Color lineClr = new Color(53/255f, 188/255f, 36/255f);
 	const float NOT_INPUT = 20f; // 20초 동안 입력이 없으면
 	float notInputTime = 0f;
-	int pickCount = 1;
+	int pickCount = 0;
  	int tapCnt = 0;
 	bool isNotInput = false;
 

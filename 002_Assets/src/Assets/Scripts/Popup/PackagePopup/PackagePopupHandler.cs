@@ -354,7 +354,7 @@ public class PackagePopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 	{
 		Debug.Log("OnCloseMiniFarm " + CrossWordData.GetMiniFarmStat());
 
-		if(CrossWordData.GetMiniFarmStat() != default(MINIFARM_STAT))	// 미니팜 선물을 획득한 경우 
+		if(CrossWordData.GetMiniFarmStat() != MINI_FARM.NONE)	// 미니팜 선물을 획득한 경우 
 		{
 			StartCoroutine(CoLeavePackagePopup(PACKAGE_CLOSE.MINIFARM));
 		}

@@ -378,7 +378,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd
 		HOTween.Kill("nextbtn");
 		nextBtn.transform.localScale = Vector3.one;
 		
-		Sequence seq = new Sequence(new SequenceParms().Id("").Loops(-1));
+		Sequence seq = new Sequence(new SequenceParms().Id("nextbtn").Loops(-1));
 		seq.Append (HOTween.To(nextBtn.transform, 0.15f, new TweenParms().Prop ("localScale", Vector3.one * 1.1f)));
 		seq.Append (HOTween.To(nextBtn.transform, 0.15f, new TweenParms().Prop ("localScale", Vector3.one * 0.9f)));
 		seq.Append (HOTween.To(nextBtn.transform, 0.15f, new TweenParms().Prop ("localScale", Vector3.one)));

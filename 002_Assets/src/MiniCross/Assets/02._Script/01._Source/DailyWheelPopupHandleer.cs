@@ -8,6 +8,7 @@ using PriveLio;
 using PriveLio.Diagnostics;
 
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
 using PriveLio.Context;
 using TMPro;
