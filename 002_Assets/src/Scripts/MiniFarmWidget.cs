@@ -1,6 +1,7 @@
 using UnityEngine;
 using Holoville.HOTween;
 using TMPro;
+[RequireComponent(typeof(BoxCollider))]
 public class MiniFarmWidget : BMRecycler {
 
 	public TextMeshPro wordText;

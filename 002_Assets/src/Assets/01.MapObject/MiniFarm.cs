@@ -440,7 +440,7 @@ public class MiniFarm : MonoBehaviour
         float frame = 600f;
         float imageProgressBarRate = 0.82f;
 
-        var rate = startTimeProgress / frame;
+        var rate = 10f / frame;
 
         while (startTimeProgress > 0)
         {

@@ -58,9 +58,9 @@ public class MiniFarmOverHandler : MonoBehaviour
 
         var sequence = new Sequence(new SequenceParms().Id("minifarmover"));
         sequence.Append(HOTween.To(mat, 0.5f, new TweenParms().Prop("color", this.bgClr)));
-        sequence.Insert(0f, HOTween.To(overText, 0.25f, new TweenParms().Prop("localScale", Vector3.one * 1.1f)));
-        sequence.Insert(0.25f, HOTween.To(overText, 0.25f, new TweenParms().Prop("localScale", Vector3.one * 0.9f)));
-        sequence.Insert(0.25f, HOTween.To(overText, 0.25f, new TweenParms().Prop("localScale", Vector3.one)));
+        sequence.Insert(0f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one * 1.1f)));
+        sequence.Insert(0.25f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one * 0.9f)));
+        sequence.Insert(0.25f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one)));
         sequence.Play();
     }
 
@@ -87,7 +87,7 @@ public class MiniFarmOverHandler : MonoBehaviour
 
             var sequence = new Sequence(new SequenceParms().Id("minifarmover").OnComplete(()=> { this.gameObject.SetActive(false); }));
             sequence.Append(HOTween.To(mat, 0.25f, new TweenParms().Prop("color", this.bgClr)));            
-            sequence.Append(HOTween.To(overText, 0.25f, new TweenParms().Prop("localScale", Vector3.zero)));
+            sequence.Append(HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.zero)));
             sequence.Append(HOTween.To(overText, 0.25f, new TweenParms().Prop("color", this.textClr)));           
             sequence.Play();
         }

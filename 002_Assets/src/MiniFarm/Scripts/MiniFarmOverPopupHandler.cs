@@ -151,9 +151,9 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
             Wallet.Gain("coin", miniFamCoin, "MINI_FARM_" + MiniFarmData.Status.ToString());
             Wallet.Save();
 
-            Vector3 startPos = coinIcon.transform.position;
+            Vector3 startPos = icon.gameObject.transform.position;
             Vector3 middlePos = new Vector3(startPos.x + 1.0f, startPos.y - 1.0f, startPos.z);
-            mycoin.DisplayCoin(coinIcon, middlePos, coinCount: miniFamCoin, scale: 1.0f);
+            mycoin.DisplayCoin(icon.gameObject, middlePos, coinCount: miniFamCoin, scale: 1.0f);
             yield return new WaitForSeconds(1.5f);
         }
         else
@@ -218,6 +218,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
         {
             ALERT alertCase = ALERT.NETWORK_FAIL;
             Scene.ShowPopup("AlertPopup", alertCase);
+            isClaim = false;
         }
         else
         {
