@@ -180,9 +180,13 @@ namespace Holoville.HOTween
 		internal override void Apply(float p)
 		{
 			float t = p * duration;
-			foreach (KeyValuePair<float, ABSTween> item in items.ToArray())
-				if (!item.Value.destroyed && (item.Value.started || t >= item.Key))
-					item.Value.Goto(p >= 1f ? item.Value.FullDuration : Math.Max(0f, t - item.Key));
+			var all = items.ToArray();
+			// items not reached in this loop rewind, the latest first, so the first item's start value shows
+			for (int i = all.Length - 1; i >= 0; i--)
+				if (!all[i].Value.destroyed && all[i].Value.started && t < all[i].Key) all[i].Value.Goto(0f);
+			foreach (KeyValuePair<float, ABSTween> item in all)
+				if (!item.Value.destroyed && t >= item.Key)
+					item.Value.Goto(p >= 1f ? item.Value.FullDuration : t - item.Key);
 		}
 
 		internal override bool IsLinkedTo(object target) { return items.Exists(i => i.Value.IsLinkedTo(target)); }

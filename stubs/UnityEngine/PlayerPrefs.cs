@@ -21,7 +21,7 @@ namespace UnityEngine
 			loadedFrom = FilePath;
 			prefs = new Dictionary<string, object>();
 			if (!File.Exists(loadedFrom)) return;
-			foreach (var p in JObject.Parse(File.ReadAllText(loadedFrom)).Properties())
+			foreach (var p in JObject.Load(new JsonTextReader(new StringReader(File.ReadAllText(loadedFrom))) { DateParseHandling = DateParseHandling.None }).Properties())
 			{
 				if (p.Value.Type == JTokenType.Integer) prefs[p.Name] = p.Value.ToObject<int>();
 				else if (p.Value.Type == JTokenType.Float) prefs[p.Name] = p.Value.ToObject<float>();

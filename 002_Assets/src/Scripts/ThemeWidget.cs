@@ -16,6 +16,7 @@ public class ThemeWidget : BMRecycler
 	void Awake()
 	{
 		themeName.transform.localPosition = new Vector3(0f, 1.3f, -0.1f);
+		badge.SetSprite("img_badge");
 		badge.transform.localPosition = new Vector3(4.2f, 1.3f, -0.2f);
 		packagelist.transform.localPosition = new Vector3(0f, -0.6f, 0f);
 	}

@@ -5,7 +5,7 @@ using UnityEngine;
 public static class DataContainer<T> where T : class
 {
 	static T data;
-	static string postfix = "";
+	static string postfix = "A";	// until Director picks the data set (a scene opened on its own uses A)
 
 	public static T Data
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CurvedLineRenderer : MonoBehaviour
 {
-	public float lineSegmentSize = 0.15f;
+	private float segmentSize = 0.15f;
 
 	private Vector3[] linePoints = new Vector3[0];
 	private Color lineColor = Color.white;
@@ -16,7 +16,7 @@ public class CurvedLineRenderer : MonoBehaviour
 			pts[i] = points[i];
 			pts[i].z = z;
 		}
-		linePoints = LineSmoother.SmoothLine(pts, lineSegmentSize);
+		linePoints = LineSmoother.SmoothLine(pts, segmentSize);
 		lineColor = clr;
 		gameObject.SetActive(true);
 	}
