@@ -36,6 +36,7 @@ public class Host
 	{
 		int frames = Math.Max(1, (int)Math.Round(seconds / Frame));
 		for (int i = 0; i < frames; i++) Engine.Step(Frame);
+		if (PriveLio.NativeInterface.QuitRequested) Quit();	// the game asked to quit: the app ends
 	}
 
 	// Runs one command line and returns what it printed. Bad input throws ArgumentException.

@@ -17,12 +17,15 @@ namespace PriveLio
 
 		static readonly SortedDictionary<string, Entry> registered = new SortedDictionary<string, Entry>();
 
+		// Engine.Reset is a new run of the program, which starts with none.
+		static Alarm() { Engine.Resetting += () => registered.Clear(); }
+
 		public static IReadOnlyDictionary<string, Entry> Registered { get { return registered; } }
 
 		public static void Register(string id, string title, string message, DateTime time)
 		{
 			registered[id] = new Entry { title = title, message = message, time = time };
-			Debug.Log("Alarm.Register " + id + " " + time.ToString("yyyy-MM-dd HH:mm"));
+			Debug.Log("Alarm.Register " + id + " " + time.ToString("yyyy-MM-dd HH:mm") + " " + message);
 		}
 
 		public static void Unregister(string id)

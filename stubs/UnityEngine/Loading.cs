@@ -98,7 +98,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		// View/<object name>.json: field values, then named children ("children": { "path": ["a", "b"] }).
+		// View/<object name>.json: field values, then named children ("children": { "path": ["a", "b"] }), then buttons.
 		internal static void ApplyView(Component c)
 		{
 			var view = LoadView(c.gameObject.name);
@@ -120,8 +120,27 @@ namespace UnityEngine
 				{
 					var at = prop.Name == "" ? c.transform : c.transform.Find(prop.Name);
 					if (at == null) { Debug.LogError("View " + c.gameObject.name + ": no child at " + prop.Name); continue; }
-					foreach (var name in prop.Value.Values<string>())
-						if (at.Find(name) == null) NewChild(at, name);
+					foreach (var entry in prop.Value.Values<string>())
+					{
+						// "name:Type" gives the child that component (e.g. "text:TMPro.TextMeshPro")
+						string[] part = entry.Split(':');
+						var child = at.Find(part[0])?.gameObject ?? NewChild(at, part[0]);
+						var type = part.Length > 1 ? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(part[1])).FirstOrDefault(t => t != null) : null;
+						if (type != null && child.GetComponent(type) == null) child.AddComponent(type);
+					}
+				}
+			}
+			// "buttons": { "path": "Method" }: a tk2dUIItem on the collider at that path sends Method to the component that has it
+			if (view["buttons"] is JObject buttons)
+			{
+				foreach (var prop in buttons.Properties())
+				{
+					var at = prop.Name == "" ? c.transform : c.transform.Find(prop.Name);
+					string method = (string)prop.Value;
+					if (at == null || c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) continue;
+					var item = at.GetComponent<tk2dUIItem>() ?? at.gameObject.AddComponent<tk2dUIItem>();
+					item.sendMessageTarget = c.gameObject;
+					item.SendMessageOnClickMethodName = method;
 				}
 			}
 		}

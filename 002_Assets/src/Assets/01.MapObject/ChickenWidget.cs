@@ -16,13 +16,17 @@ public class ChickenWidget : MonoBehaviour {
 		get { return word; }
 	}
 
+	void Awake()
+	{
+		GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 1f);
+	}
+
 	public void Init(string _word)
 	{
 		word = _word;
 		wordText.text = word;
 		chicken.SetSprite("obj_chicken");
 		check.gameObject.SetActive(false);
-		GetComponent<BoxCollider>().size = new Vector3(3f, 3f, 1f);
 	}
 
 	public void Check(bool isAnswer)

@@ -327,7 +327,11 @@ public static class CrossWordGameData {
 		SaveSpecial(next);
 		return next;
 	}
+	// caught: the butterfly once its cell is revealed; the mole only by a word over it (a hint there lets it run off)
 	public static bool IsGetSpecialCoinBoardInfo(int idx) {
+		if(mode == "mole") {
+			return played.Exists(entry => GetCells(entry).Contains(idx));
+		}
 		return idx > -1 && GetRevealedCells().Contains(idx);
 	}
 	// up to 2 new coin cells, off the challenge words' cells

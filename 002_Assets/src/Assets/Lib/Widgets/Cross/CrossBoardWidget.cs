@@ -3,6 +3,7 @@ using UnityEngine;
 using Holoville.HOTween;
 using TMPro;
 
+[RequireComponent(typeof(BoxCollider))]
 public class CrossBoardWidget : BMRecycler
 {
 	#region PROPERTIES

@@ -1,0 +1,178 @@
+// The start (Director), the data layer, and the Scene rules the jobs rest on.
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using PriveLio;
+using UnityEngine;
+using Xunit;
+
+public class FoundationTests
+{
+	static bool Open(string name) => Engine.Objects.Any(g => g.name == name && g.activeInHierarchy);
+
+	static Data.Root Read(byte[] bytes) => (Data.Root)new DataBuilder().Deserialize(new MemoryStream(bytes), null, typeof(Data.Root));
+
+	static byte[] Write(Data.Root root)
+	{
+		var ms = new MemoryStream();
+		new DataBuilder().Serialize(ms, root);
+		return ms.ToArray();
+	}
+
+	[Fact]
+	public void DirectorGrantsOnceAndLoadsTheDataSetItChose()
+	{
+		var host = Fresh.Host(start: false);
+		PlayerPrefs.DeleteAll();	// a first launch: no data set chosen yet
+		host.Start();
+		string ds = PlayerPrefs.GetString("DataSet");
+		Assert.Contains(ds, new[] { "A", "B" });
+		Assert.Contains("DataSet=" + ds, host.Run("prefs"));
+		var file = Read(((TextAsset)Resources.Load("Data/Root" + ds)).bytes);
+		Assert.Equal(file.packs.Select(p => p.name + p.levels.Length), DataContainer<Data.Root>.Data.packs.Select(p => p.name + p.levels.Length));
+		Assert.True(file.packs.Length >= 7);
+		Assert.Equal(200, Wallet.GetItemCount("coin"));
+		Assert.Equal(3, Wallet.GetItemCount("hint"));
+		Assert.Equal(1, PlayerPrefs.GetInt("INIT_COIN"));
+		Assert.True(Open("MainScene") && Open("PlayPopup"));	// a first launch goes straight to play
+		Wallet.Use("coin", 50, "TEST");
+		host.Quit();
+
+		new Host(Application.persistentDataPath).Start();
+		Assert.Equal(150, Wallet.GetItemCount("coin"));
+		Assert.Equal(3, Wallet.GetItemCount("hint"));
+		Assert.Equal(ds, DataContainer<Data.Root>.GetPostfix());
+		Assert.True(Open("MainScene") && !Open("PlayPopup"));
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void DataBuilderWritesAndReadsARootBackUnchanged()
+	{
+		var root = new Data.Root
+		{
+			gameData = new Data.GameData { dataString = "s", dataInt = 7, key = "g" },
+			packs = new[] { new Data.Pack { name = "Sprout", theme = "Spring", reward = "coin", rewardCount = 25, key = "0", levels = new[] {
+				new Data.Level { mode = "mole", board = "LOW", answers = new[] { "0,0,H,LOW", "0,1,V,OWL" }, specials = new[] { "0,1,V,OWL" }, key = "0" },
+				new Data.Level { board = "TAR", answers = new[] { "0,0,H,ART" }, key = "1" } } } },
+			themes = new[] { new Data.Theme { name = "Spring", key = "0" } },
+			moles = new[] { new Data.Mole { answer = new[] { "CAT", "DOG", "COW" }, wrong = "HROSE", key = "0" } },
+			eggs = new[] { new Data.Egg { answer = "APPLE", wrong = new[] { "APLE", "APPEL" }, key = "0" } },
+			harvest = new[] { new Data.Harvest { answer = "CORN", wrong = "CRON", key = "0" }, new Data.Harvest { answer = "BEAN", wrong = "BAEN" } },
+		};
+		var back = Read(Write(root));
+		var json = new JsonSerializerOptions { IncludeFields = true };
+		Assert.Equal(JsonSerializer.Serialize(root, json), JsonSerializer.Serialize(back, json));
+		Assert.Equal("0,1,V,OWL", back.packs[0].levels[0].answers[1]);
+		Assert.Equal(new[] { "APLE", "APPEL" }, back.eggs[0].wrong);
+
+		// the shipped data sets hold nothing the schema drops
+		foreach (var ds in new[] { "A", "B" })
+		{
+			var bytes = File.ReadAllBytes(Path.Combine(Resources.Root, "Data", "Root" + ds + ".bytes"));
+			Assert.Equal(bytes, Write(Read(bytes)));
+		}
+	}
+
+	[Fact]
+	public void APopupsResultReachesItsCallbackAfterItClosed()
+	{
+		var host = Fresh.Host();
+		object result = null;
+		bool openInCallback = true;
+		Scene.ShowPopup("AlertPopup", ALERT.HAVING_FUN, r =>
+		{
+			result = r;
+			openInCallback = Open("AlertPopup");
+			Scene.ShowPopup("AlertPopup", ALERT.RATE_US);	// reopened from its own callback, as PlayPopupHandler does
+		});
+		host.Step(1f);
+		host.Run("send AlertPopup OnClickOk");
+		host.Step(1f);
+		Assert.Equal(true, result);
+		Assert.False(openInCallback);
+		Assert.True(Open("AlertPopup"));
+		Assert.Contains("Give Us Your Feedback", host.Run("dump"));
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void AQueuedPopupWaitsForTheOpenOne()
+	{
+		var host = Fresh.Host(start: false);
+		PlayerPrefs.SetInt("INIT_PLAY", 1);	// not the first launch: the main scene queues the wheel, then the event
+		host.Start();
+		Assert.True(Open("DailyWheelPopup"));
+		Assert.False(Open("HalloweenEventPopup"));
+		host.Run("send DailyWheelPopup OnClosePopup");
+		host.Step(1f);
+		Assert.False(Open("DailyWheelPopup"));
+		Assert.True(Open("HalloweenEventPopup"));
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void EscapeGoesToTheTopPopupOnly()
+	{
+		var host = Fresh.Host();
+		host.Run("key escape");	// the play popup's settings, not the main scene's quit alert
+		host.Step(1f);
+		Assert.True(Open("SettingPopup"));
+		Assert.False(Open("AlertPopup"));
+		host.Run("key escape");
+		host.Step(1f);
+		Assert.False(Open("SettingPopup"));
+		Assert.True(Open("PlayPopup"));
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void SendMessageToAHandlerNotOpenDoesNothing()
+	{
+		var host = Fresh.Host();
+		host.Run("send mycoin OnClickStore");	// also sends to the mini-farm scene, which is not open
+		host.Step(1f);
+		Assert.True(Open("ShopPopup"));
+		host.Run("send ShopPopup OnClickClose");	// the shop's callback messages four handler types, two not open
+		host.Step(1f);
+		Assert.False(Open("ShopPopup"));
+		Assert.False(Open("MiniFarmScene") || Open("PackagePopup"));
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void ClosingAPopupReleasesTheInputLock()
+	{
+		var host = Fresh.Host();
+		host.Run("send PlayPopup LeavePlayPopup " + (int)PLAY_CLOSE.PACKAGE);
+		host.Step(2f);
+		Assert.True(Open("PackagePopup"));
+		host.Run("send PackagePopup LeavePackagePopup " + (int)PACKAGE_CLOSE.PLAY);	// locks, never unlocks
+		host.Step(2f);
+		Assert.True(Open("PlayPopup"));
+		Assert.True(tk2dUIManager.Instance.InputEnabled);
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void ATapHoldsScaleUpDownIconsBigUntilReleased()
+	{
+		var host = Fresh.Host(start: false);
+		_ = tk2dUIManager.Instance;
+		var button = new GameObject("button");
+		var icon = new GameObject("icon");
+		icon.transform.parent = button.transform;
+		button.AddComponent<tk2dUIScaleUpDown>().icon = new[] { icon };
+		int clicks = 0;
+		button.GetComponent<tk2dUIItem>().OnClick += () => clicks++;
+		host.Step(0.1f);
+		Input.SetMouse(host.ScreenPoint(button), true);
+		host.Step(0.5f);
+		Assert.Equal(1.2f, icon.transform.localScale.x, 3);
+		Assert.Equal(0, clicks);
+		Input.SetMouse(host.ScreenPoint(button), false);
+		host.Step(0.5f);
+		Assert.Equal(1f, icon.transform.localScale.x, 3);
+		Assert.Equal(1, clicks);
+	}
+}
