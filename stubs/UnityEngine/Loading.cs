@@ -163,10 +163,14 @@ namespace UnityEngine
 					if (list is Array a) a.SetValue(items[i], i); else list.Add(items[i]);
 				f.SetValue(owner, list);
 			}
-			else if (IsObjectType(f.FieldType))	// a string names the child that holds the field's object
+			else if (IsObjectType(f.FieldType))	// a string names the child that holds the field's object ("a/b": moved under child a)
 			{
 				var held = f.GetValue(owner);
-				(held as GameObject ?? ((Component)held).gameObject).name = value.ToString();
+				var go = held as GameObject ?? ((Component)held).gameObject;
+				string path = value.ToString();
+				int cut = path.LastIndexOf('/');
+				if (cut > 0) go.transform.SetParent(owner.transform.Find(path.Substring(0, cut)), false);
+				go.name = path.Substring(cut + 1);
 			}
 			else f.SetValue(owner, value.ToObject(f.FieldType));
 		}

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -49,8 +49,8 @@ public class EditorTests
 			host.Run("gui AddPack");
 			host.Run("gui SaveLevel");
 			string text = File.ReadAllText(file);
-			var packs = JsonConvert.DeserializeObject<Data.Pack[]>(text);
-			Assert.Equal((8, 16, "pack7"), (packs.Length, packs[7].levels.Length, packs[7].name));
+			var packs = JsonSerializer.Deserialize<Data.Pack[]>(text, new JsonSerializerOptions { IncludeFields = true });
+			Assert.Equal((8, 16, "pack7", 25), (packs.Length, packs[7].levels.Length, packs[7].name, packs[7].rewardCount));
 			Assert.Equal(laid.Split('|'), packs[0].levels[1].answers);
 			Assert.DoesNotContain("record", text);
 			Assert.Empty(Fresh.Errors());
@@ -71,6 +71,7 @@ public class EditorTests
 	[InlineData("LOW,OWL", 2, 2, false)]
 	[InlineData("LOW,OWL", 3, 2, false)]
 	[InlineData("CAT,DOG", 5, 5, false)]
+	[InlineData("STOP,TOP", 4, 1, false)]
 	public void GeneratorLaysOutEveryWordOrAlerts(string words, int width, int height, bool fits)
 	{
 		var host = Fresh.Host(scene: "EditorScene");
@@ -105,14 +106,16 @@ public class EditorTests
 			}
 		for (int n = 0; n < entries.Length && entries.Length > 1; n++)
 			if (!cells[n].Any(p => cover[p] > 1)) faults.Add("alone " + entries[n][3]);
+		var runs = new HashSet<string>();
 		foreach (var (r, c) in grid.Keys)
 			foreach (var (dr, dc, d) in new[] { (0, 1, "H"), (1, 0, "V") })
 			{
 				if (grid.ContainsKey((r - dr, c - dc))) continue;
 				string run = "";
 				for (int i = 0; grid.TryGetValue((r + i * dr, c + i * dc), out char ch); i++) run += ch;
-				if (run.Length > 1 && !entries.Any(e => e[0] == r + "" && e[1] == c + "" && e[2] == d && e[3] == run)) faults.Add("run " + run);
+				if (run.Length > 1) runs.Add(r + "," + c + "," + d + "," + run);
 			}
+		if (!runs.SetEquals(answers.Split('|'))) faults.Add("runs " + string.Join("|", runs));
 		return faults;
 	}
 }

@@ -19,18 +19,21 @@ public class FoundationTests
 		return ms.ToArray();
 	}
 
+	static string Json(Data.Root root) => JsonSerializer.Serialize(root, new JsonSerializerOptions { IncludeFields = true });
+
 	[Fact]
 	public void DirectorGrantsOnceAndLoadsTheDataSetItChose()
 	{
 		var host = Fresh.Host(start: false);
 		PlayerPrefs.DeleteAll();	// a first launch: no data set chosen yet
+		Random.InitState(5);	// a device that draws set B (the default when none is chosen is A)
 		host.Start();
 		string ds = PlayerPrefs.GetString("DataSet");
 		Assert.Contains(ds, new[] { "A", "B" });
 		Assert.Contains("DataSet=" + ds, host.Run("prefs"));
 		var file = Read(((TextAsset)Resources.Load("Data/Root" + ds)).bytes);
-		Assert.Equal(file.packs.Select(p => p.name + p.levels.Length), DataContainer<Data.Root>.Data.packs.Select(p => p.name + p.levels.Length));
 		Assert.True(file.packs.Length >= 7);
+		Assert.Equal(Json(file), Json(DataContainer<Data.Root>.Data));
 		Assert.Equal(200, Wallet.GetItemCount("coin"));
 		Assert.Equal(3, Wallet.GetItemCount("hint"));
 		Assert.Equal(1, PlayerPrefs.GetInt("INIT_COIN"));
@@ -61,8 +64,7 @@ public class FoundationTests
 			harvest = new[] { new Data.Harvest { answer = "CORN", wrong = "CRON", key = "0" }, new Data.Harvest { answer = "BEAN", wrong = "BAEN" } },
 		};
 		var back = Read(Write(root));
-		var json = new JsonSerializerOptions { IncludeFields = true };
-		Assert.Equal(JsonSerializer.Serialize(root, json), JsonSerializer.Serialize(back, json));
+		Assert.Equal(Json(root), Json(back));
 		Assert.Equal("0,1,V,OWL", back.packs[0].levels[0].answers[1]);
 		Assert.Equal(new[] { "APLE", "APPEL" }, back.eggs[0].wrong);
 

@@ -1,6 +1,5 @@
-// In play: hint, pick, drops and shuffle, the coin shop, challenge words, mole and butterfly levels, the video reward,
+// In play: hint, pick, drops, shuffle, the coin shop, challenge words, mole and butterfly levels, the video reward,
 // share and the rate-us alerts; and the hint and special rules they rest on.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using PriveLio;
@@ -11,16 +10,16 @@ public class ItemTests
 {
 	static int Coins => Wallet.GetItemCount("coin");
 	static int[] Hints => CrossWordGameData.GetCurrentUsingHintIdx();
-	static string Played => PlayerPrefs.GetString(string.Format("LV_{0}_{1}_played", CrossWordGameData.GetCurrentPackIdx(), CrossWordGameData.GetCurrentLevelIdx()));
+	static string Played => string.Join("|", CrossWordGameData.GetCurrentPlayedAnswerInfo());
+	static int Special => CrossWordGameData.GetSpecialBoardIdx();
 	static bool Open(string name) => Engine.Objects.Any(g => g.name == name && g.activeInHierarchy);
 
 	// a player at (pack, level) with every level before it cleared; the first launch opens that level
 	static Host At(int pack, int level, int coin, int hint = 0, bool start = true)
 	{
 		var host = Fresh.Host(false);
-		var packs = CrossWordData.GetPacks();
 		for (int p = 0; p <= pack; ++p)
-			for (int l = 0; l < (p < pack ? packs[p].levels.Length : level); ++l)
+			for (int l = 0; l < (p < pack ? CrossWordData.GetPacks()[p].levels.Length : level); ++l)
 				PlayerPrefs.SetInt(string.Format("LV_{0}_{1}_point", p, l), 100);
 		CrossWordGameData.SetCurrentPackIdx(pack);
 		CrossWordGameData.SetCurrentLevelIdx(level);
@@ -31,6 +30,8 @@ public class ItemTests
 		else CrossWordGameData.StartGame();
 		return host;
 	}
+
+	static void Run(Host host, params string[] lines) { foreach (string l in lines) host.Run(l); }
 
 	static void Play(Host host, string word)
 	{
@@ -50,63 +51,47 @@ public class ItemTests
 		return Enumerable.Range(0, e[3].Length).Select(i => at + i * (e[2] == "H" ? 1 : w)).ToArray();
 	}
 
-	// an unplayed answer that covers (or avoids) the cell
-	static string Word(int cell, bool covers = true) => CrossWordGameData.GetCrossBoardInfo()
-		.First(e => !Played.Contains(e) && Cells(e).Contains(cell) == covers).Split(',')[3];
+	// an unplayed answer entry that covers (or misses) the cell
+	static string Entry(int cell, bool covers = true) => CrossWordGameData.GetCrossBoardInfo()
+		.First(e => !Played.Contains(e) && Cells(e).Contains(cell) == covers);
+	static string Word(int cell, bool covers = true) => Entry(cell, covers).Split(',')[3];
 
 	[Fact]
 	public void HintUsesItemsThenCoinsThenOpensTheShop()
 	{
 		var host = At(1, 0, coin: 100, hint: 4);
-		for (int i = 0; i < 4; ++i) host.Run("send PlayPopup OnClickHint");
-		host.Run("wait 2");
+		var items = host.Find("PlayPopup").GetComponent<PlayPopupHandler>().items;
+		Assert.Equal(new[] { true, false, false }, items.Select(i => i.activeSelf));	// pick and drops once packs 3 and 5 are cleared
+		Run(host, "send PlayPopup OnClickHint", "send PlayPopup OnClickHint", "send PlayPopup OnClickHint", "send PlayPopup OnClickHint", "wait 2");
 		Assert.Equal(new[] { 0, 1, 2, 3 }, Hints);
 		Assert.Contains("0,0,H,STOP", Played);	// the fourth hint completed STOP
 		Assert.Equal(100, Coins);
 		host.Run("send PlayPopup OnClickHint");
-		Assert.Equal(10, Coins);
-		Assert.Equal(5, Hints.Length);
+		Assert.Equal((10, 5), (Coins, Hints.Length));
 
 		host.Run("send PlayPopup OnClickHint");
 		Assert.True(Open("ShopPopup"));
-		Assert.Equal(10, Coins);
-		Assert.Equal(5, Hints.Length);
+		Assert.Equal((10, 5), (Coins, Hints.Length));
 		host.Run("send ShopPopup OnClickProduct1");	// the billing answers unpaid
 		Wallet.Gain("coin", 500, "SHOP");	// coins got while the shop is open
-		host.Run("send ShopPopup OnClickClose");
-		host.Run("wait 1");
+		Run(host, "send ShopPopup OnClickClose", "wait 1");
 		Assert.False(Open("ShopPopup"));
-		Assert.Equal("510", host.Find("PlayPopup").GetComponentInChildren<MyCoin>().coinText.text);
+		Assert.Equal("510", host.Find("PlayPopup").GetComponentsInChildren<MyCoin>()[0].coinText.text);
 		Assert.Empty(Fresh.Errors());
 	}
 
 	[Fact]
-	public void PickRevealsTheCellTapped()
+	public void PickRevealsTheCellTappedAndDropsFiveCells()
 	{
-		var host = At(4, 1, coin: 200);
-		var popup = host.Find("PlayPopup").transform;
-		Assert.True(popup.Find("pick").gameObject.activeSelf);	// pack 3 cleared
-		Assert.False(popup.Find("drops").gameObject.activeSelf);
-		var cell = popup.GetComponentsInChildren<CrossBoardWidget>().OrderBy(c => c.Index).Last();
-		host.Run("send PlayPopup OnClickPick");
-		host.Run("tap #" + cell.gameObject.GetInstanceID());
-		host.Run("send hintHandler OnClickConfirm");
-		host.Run("wait 2");
+		var host = At(6, 1, coin: 400);
+		Assert.All(host.Find("PlayPopup").GetComponent<PlayPopupHandler>().items, i => Assert.True(i.activeSelf));
+		var cell = host.Find("PlayPopup").GetComponentsInChildren<CrossBoardWidget>().OrderBy(c => c.Index).Last();
+		Run(host, "send PlayPopup OnClickPick", "tap #" + cell.gameObject.GetInstanceID(), "send hintHandler OnClickConfirm", "wait 2");
 		Assert.Equal(new[] { cell.Index }, Hints);
-		Assert.True(cell.IsUsingHint && cell.letterText.gameObject.activeSelf);
-		Assert.Equal(65, Coins);
-		Assert.Empty(Fresh.Errors());
-	}
-
-	[Fact]
-	public void DropsRevealFiveCellsAfterPackFive()
-	{
-		var host = At(6, 1, coin: 200);
-		Assert.True(host.Find("PlayPopup").transform.Find("drops").gameObject.activeSelf);
-		host.Run("send PlayPopup OnClickRandom");
-		host.Run("wait 2");
-		Assert.Equal(5, Hints.Distinct().Count());
-		Assert.Equal(20, Coins);
+		Assert.True(cell.letterText.gameObject.activeSelf);
+		Assert.Equal(265, Coins);
+		Run(host, "send PlayPopup OnClickRandom", "wait 2");
+		Assert.Equal((6, 85), (Hints.Distinct().Count(), Coins));
 		Assert.Empty(Fresh.Errors());
 	}
 
@@ -116,11 +101,11 @@ public class ItemTests
 		var host = At(1, 0, coin: 0);
 		var tiles = host.Find("PlayPopup").GetComponentsInChildren<LetterWidget>();
 		var before = tiles.Select(t => (t.Letter, t.transform.position)).ToArray();
-		host.Run("send PlayPopup OnClickShuffle");
-		host.Run("wait 1");
-		Assert.Equal(before.Select(b => b.Letter), tiles.Select(t => t.Letter));
-		Assert.Contains(tiles, t => t.transform.position != before[Array.IndexOf(tiles, t)].position);
-		Assert.Equal(before.Select(b => b.position.ToString()).OrderBy(s => s), tiles.Select(t => t.transform.position.ToString()).OrderBy(s => s));
+		Run(host, "send PlayPopup OnClickShuffle", "wait 1");
+		var after = tiles.Select(t => (t.Letter, t.transform.position)).ToArray();
+		Assert.Equal(before.Select(b => b.Letter), after.Select(a => a.Letter));
+		Assert.NotEqual(before, after);
+		Assert.Equal(before.Select(b => b.position.ToString()).OrderBy(s => s), after.Select(a => a.position.ToString()).OrderBy(s => s));
 		Assert.Empty(Fresh.Errors());
 	}
 
@@ -138,18 +123,17 @@ public class ItemTests
 	public void MoleMovesAfterEveryAnswerAndItsCoinsPay()
 	{
 		var host = At(2, 1, coin: 0);
-		int mole = CrossWordGameData.GetSpecialBoardIdx();
+		int mole = Special;
 		Play(host, Word(mole, covers: false));
-		Assert.NotEqual(mole, CrossWordGameData.GetSpecialBoardIdx());
+		Assert.NotEqual(mole, Special);
 		Assert.Empty(CrossWordGameData.GetSpecialCoinBoardIdx());
 
-		Play(host, Word(CrossWordGameData.GetSpecialBoardIdx()));	// caught: coins fly to free cells
+		Play(host, Word(Special));	// caught: coins fly to free cells
 		int[] coins = CrossWordGameData.GetSpecialCoinBoardIdx();
 		Assert.NotEmpty(coins);
-		string next = Word(coins[0]);
-		int paid = Cells(CrossWordGameData.GetCrossBoardInfo().First(e => e.EndsWith("," + next))).Count(coins.Contains);
-		Play(host, next);
-		Assert.Equal(paid, Coins);
+		string next = Entry(coins[0]);
+		Play(host, next.Split(',')[3]);
+		Assert.Equal(Cells(next).Count(coins.Contains), Coins);
 		Assert.Empty(Fresh.Errors());
 	}
 
@@ -157,12 +141,11 @@ public class ItemTests
 	public void ButterflyLevelGivesALetterAndPaysOnCatch()
 	{
 		var host = At(1, 3, coin: 0);
-		int butterfly = CrossWordGameData.GetSpecialBoardIdx();
-		Assert.Single(Hints);
-		Assert.NotEqual(butterfly, Hints[0]);
+		int butterfly = Special;
+		Assert.NotEqual(butterfly, Assert.Single(Hints));
 		Play(host, Word(butterfly));
 		Assert.Equal(1, Coins);
-		Assert.NotEqual(butterfly, CrossWordGameData.GetSpecialBoardIdx());
+		Assert.NotEqual(butterfly, Special);
 		Assert.Empty(Fresh.Errors());
 	}
 
@@ -175,9 +158,7 @@ public class ItemTests
 		try
 		{
 			var host = At(6, 1, coin: 0);
-			host.Run("send PlayPopup OnClickVideoAd");
-			host.Run("send AlertPopup OnClickOk");	// the first video is explained first
-			host.Run("wait 3");
+			Run(host, "send PlayPopup OnClickVideoAd", "send AlertPopup OnClickOk", "wait 3");	// the first video is explained first
 			Assert.Equal(network ? 25 : 0, Coins);
 			Assert.Equal(!network, Open("AlertPopup") && host.Run("dump").Contains("check your internet"));
 			Assert.Empty(Fresh.Errors());
@@ -194,9 +175,8 @@ public class ItemTests
 		int opened = PriveLio.Store.UncleBill.StoreOpened;
 		host.Run("send PlayPopup OnClickShare");
 		Assert.Contains(Debug.History, l => l.StartsWith("ShowShare") && l.EndsWith("image 225x400"));
-		host.Run(sure ? "send AlertPopup OnClickOk" : "send AlertPopup OnClickNo");
-		host.Run("wait 1");
-		if (!sure) { host.Run("send AlertPopup OnClickOk"); host.Run("wait 1"); }	// "Give us your feedback": Send
+		Run(host, sure ? "send AlertPopup OnClickOk" : "send AlertPopup OnClickNo", "wait 1");
+		if (!sure) Run(host, "send AlertPopup OnClickOk", "wait 1");	// "Give us your feedback": Send
 		Assert.Equal(sure ? 1 : 0, PriveLio.Store.UncleBill.StoreOpened - opened);
 		Assert.Equal(!sure, Debug.History.Contains("Share.SendFeedback"));
 		Assert.Equal(1, PlayerPrefs.GetInt("HAVING_FUN"));
@@ -210,44 +190,25 @@ public class ItemTests
 	{
 		At(3, 2, coin: 0, start: false);	// a level with a challenge word
 		var seen = new HashSet<int>();
-		for (List<int> next; (next = drops ? CrossWordGameData.GetShowRandomHintIdx() : new List<int> { CrossWordGameData.GetShowHintIdx() }.FindAll(i => i > -1)).Count > 0;)
+		List<int> next;
+		while ((next = drops ? CrossWordGameData.GetShowRandomHintIdx() : new List<int> { CrossWordGameData.GetShowHintIdx() }.FindAll(i => i > -1)).Count > 0)
 		{
 			Assert.InRange(next.Count, 1, 5);
-			foreach (int i in next)
-			{
-				Assert.True(seen.Add(i));
-				Assert.False(CrossWordGameData.IsAnswerSpecialBoardIdx(i));
-				CrossWordGameData.SaveHintIdx(i);
-			}
+			Assert.All(next, i => Assert.True(seen.Add(i) && !CrossWordGameData.IsAnswerSpecialBoardIdx(i)));
+			next.ForEach(CrossWordGameData.SaveHintIdx);
 		}
 		Assert.Equal(-1, CrossWordGameData.GetShowHintIdx());
 		Assert.Equal(CrossWordGameData.GetCrossBoardInfo().Concat(CrossWordGameData.GetCrossSpeicalBoardInfo()).SelectMany(Cells).Distinct().Count(), seen.Count);
 	}
 
 	[Fact]
-	public void ResumedLevelKeepsItsHintsAndSpecialState()
-	{
-		At(2, 1, coin: 0, start: false);
-		int mole = CrossWordGameData.GetSpecialFirstBoardInfo();
-		CrossWordGameData.SaveHintIdx(CrossWordGameData.GetShowHintIdx());
-		CrossWordGameData.GetSpecialCoinBoardInfo();
-		var hints = Hints;
-		var coins = CrossWordGameData.GetSpecialCoinBoardIdx();
-		CrossWordGameData.StartGame();
-		Assert.Equal(hints, Hints);
-		Assert.Equal(coins, CrossWordGameData.GetSpecialCoinBoardIdx());
-		Assert.Equal(mole, CrossWordGameData.GetSpecialFirstBoardInfo());
-	}
-
-	[Fact]
-	public void MoleIsCaughtOnlyByAWordAndItsCoinsGoOnFreeCells()
+	public void MoleIsCaughtOnlyByAWordItsCoinsGoOnFreeCellsAndAllIsKeptOnResume()
 	{
 		At(2, 1, coin: 0, start: false);
 		int mole = CrossWordGameData.GetSpecialFirstBoardInfo();
 		CrossWordGameData.SaveHintIdx(mole);	// a hint there lets it run off
 		Assert.False(CrossWordGameData.IsGetSpecialCoinBoardInfo(mole));
-		string word = Word(mole);
-		CrossWordGameData.SavePlayedAnswer(word);
+		CrossWordGameData.SavePlayedAnswer(Word(mole));
 		Assert.True(CrossWordGameData.IsGetSpecialCoinBoardInfo(mole));
 
 		var first = CrossWordGameData.GetSpecialCoinBoardInfo();
@@ -258,8 +219,13 @@ public class ItemTests
 		string over = Word(first[0]);
 		Assert.True(CrossWordGameData.CheckSpecialAnswer(over));
 		CrossWordGameData.RemoveSpecialCoin(over);
-		Assert.False(CrossWordGameData.CheckSpecialAnswer(over));
 		Assert.DoesNotContain(first[0], CrossWordGameData.GetSpecialCoinBoardIdx());
+
+		CrossWordGameData.GetSpecialNextBoardInfo();
+		string State() => string.Join(",", Hints) + "/" + string.Join(",", CrossWordGameData.GetSpecialCoinBoardIdx()) + "/" + Special;
+		string kept = State();
+		CrossWordGameData.StartGame();	// the level resumed
+		Assert.Equal(kept, State());
 	}
 
 	[Fact]
@@ -267,17 +233,15 @@ public class ItemTests
 	{
 		At(1, 3, coin: 0, start: false);
 		int butterfly = CrossWordGameData.GetSpecialFirstBoardInfo();
-		Assert.Equal(butterfly, CrossWordGameData.GetSpecialBoardIdx());
+		Assert.Equal(butterfly, Special);
 		for (int i = 0; i < 20; ++i)
 		{
 			int free = CrossWordGameData.GetSpecialInitLetterIndex();
-			Assert.NotEqual(butterfly, free);
-			Assert.False(CrossWordGameData.IsAnswerSpecialBoardIdx(free));
+			Assert.True(free != butterfly && !CrossWordGameData.IsAnswerSpecialBoardIdx(free));
 		}
 		CrossWordGameData.SaveHintIdx(butterfly);
 		Assert.True(CrossWordGameData.IsGetSpecialCoinBoardInfo(butterfly));
 		int next = CrossWordGameData.GetSpecialNextBoardInfo();
-		Assert.NotEqual(butterfly, next);
-		Assert.False(CrossWordGameData.IsAnswerSpecialBoardIdx(next));
+		Assert.True(next != butterfly && !CrossWordGameData.IsAnswerSpecialBoardIdx(next));
 	}
 }

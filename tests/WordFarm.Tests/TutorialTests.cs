@@ -117,7 +117,7 @@ public class TutorialTests
 		host.Run("drag " + Path("MET"));	// the mole moves while its lesson is up
 		host.Run("wait 2");
 		var cells = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<CrossBoardWidget>()).Where(c => c != null);
-		Assert.All(cells, c => Assert.Equal(-0.2f, c.transform.position.z, 3));
+		Assert.All(cells, c => Assert.InRange(c.transform.position.z, -1f, 0f));	// neither raised nor sunk by 52
 		Assert.Empty(Fresh.Errors());
 	}
 

@@ -89,6 +89,12 @@ public static class Scene
 	{
 		Check();
 		MonoBehaviour next = GetHandler(scene);
+		foreach (Popup p in popups)	// the popups still open belong to the scene that is left
+		{
+			((IPopupWnd)p.handler).OnLeavePopup();
+			p.handler.gameObject.SetActive(false);
+		}
+		popups.Clear();
 		if (current != null)
 		{
 			((IGameScene)current).OnLeaveScene();
