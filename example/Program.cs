@@ -7,6 +7,7 @@ public static class Program
 	{
 		var host = new Host();
 		host.Start(args.Length > 0 ? args[0] : null);
+		Console.WriteLine("data set " + DataContainer<Data.Root>.GetPostfix() + ": " + DataContainer<Data.Root>.Data.packs.Length + " packs");
 		string line;
 		while (!host.HasQuit && (line = Console.ReadLine()) != null)
 		{
