@@ -137,27 +137,27 @@ public static class CrossWordData {
 
 	// 클리어 연출은 한번만
 	public static int GetThemeClearIndex() {
-		for(int t = 0; t < Root.themes.Length; ++t) {
-			if(IsThemeClear(t) && PlayerPrefs.GetInt("CW_THEME_CLEAR_SHOWN_" + t, 0) == 0) {
-				return t;
-			}
-		}
-		return -1;
+		return FirstClearNotShown("CW_THEME_CLEAR_SHOWN_", Root.themes.Length, IsThemeClear);
 	}
 	public static void SaveThemeClearShown(int t) {
-		PlayerPrefs.SetInt("CW_THEME_CLEAR_SHOWN_" + t, 1);
-		PlayerPrefs.Save();
+		SaveShown("CW_THEME_CLEAR_SHOWN_", t);
 	}
 	public static int GetPackClearIndex() {
-		for(int p = 0; p < Root.packs.Length; ++p) {
-			if(IsPackClear(p) && PlayerPrefs.GetInt("CW_PACK_CLEAR_SHOWN_" + p, 0) == 0) {
-				return p;
+		return FirstClearNotShown("CW_PACK_CLEAR_SHOWN_", Root.packs.Length, IsPackClear);
+	}
+	public static void SavePackClearShown(int p) {
+		SaveShown("CW_PACK_CLEAR_SHOWN_", p);
+	}
+	static int FirstClearNotShown(string key, int count, System.Func<int, bool> isClear) {
+		for(int i = 0; i < count; ++i) {
+			if(isClear(i) && PlayerPrefs.GetInt(key + i, 0) == 0) {
+				return i;
 			}
 		}
 		return -1;
 	}
-	public static void SavePackClearShown(int p) {
-		PlayerPrefs.SetInt("CW_PACK_CLEAR_SHOWN_" + p, 1);
+	static void SaveShown(string key, int i) {
+		PlayerPrefs.SetInt(key + i, 1);
 		PlayerPrefs.Save();
 	}
 
