@@ -98,7 +98,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		// View/<object name>.json: field values, then named children ("children": { "path": ["a", "b"] }), then buttons.
+		// View/<object name>.json: field values, then named children ("children": { "path": ["a", "b"] }), places, then buttons.
 		internal static void ApplyView(Component c)
 		{
 			var view = LoadView(c.gameObject.name);
@@ -130,6 +130,14 @@ namespace UnityEngine
 					}
 				}
 			}
+			// "at": { "path": [x, y] }: the local position of the child at that path
+			if (view["at"] is JObject places)
+				foreach (var prop in places.Properties())
+				{
+					var place = c.transform.Find(prop.Name);
+					var xy = prop.Value.Values<float>().ToArray();
+					if (place != null) place.localPosition = new Vector3(xy[0], xy[1], 0f);
+				}
 			// "buttons": { "path": "Method" }: a tk2dUIItem on the collider at that path sends Method to the component that has it
 			if (view["buttons"] is JObject buttons)
 			{

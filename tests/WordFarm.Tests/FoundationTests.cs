@@ -157,24 +157,18 @@ public class FoundationTests
 	}
 
 	[Fact]
-	public void ATapHoldsScaleUpDownIconsBigUntilReleased()
+	public void TheHintButtonHoldsItsIconBigUntilReleasedThenUsesAHint()
 	{
-		var host = Fresh.Host(start: false);
-		_ = tk2dUIManager.Instance;
-		var button = new GameObject("button");
-		var icon = new GameObject("icon");
-		icon.transform.parent = button.transform;
-		button.AddComponent<tk2dUIScaleUpDown>().icon = new[] { icon };
-		int clicks = 0;
-		button.GetComponent<tk2dUIItem>().OnClick += () => clicks++;
-		host.Step(0.1f);
-		Input.SetMouse(host.ScreenPoint(button), true);
+		var host = Fresh.Host();
+		var hint = host.Find("hint");
+		var icon = hint.transform.Find("icon");
+		Input.SetMouse(host.ScreenPoint(hint), true);
 		host.Step(0.5f);
-		Assert.Equal(1.2f, icon.transform.localScale.x, 3);
-		Assert.Equal(0, clicks);
-		Input.SetMouse(host.ScreenPoint(button), false);
+		Assert.Equal(1.2f, icon.localScale.x, 3);
+		Assert.Equal(3, Wallet.GetItemCount("hint"));
+		Input.SetMouse(host.ScreenPoint(hint), false);
 		host.Step(0.5f);
-		Assert.Equal(1f, icon.transform.localScale.x, 3);
-		Assert.Equal(1, clicks);
+		Assert.Equal(1f, icon.localScale.x, 3);
+		Assert.Equal(2, Wallet.GetItemCount("hint"));
 	}
 }

@@ -131,7 +131,9 @@ public class MiniFarmTests
 		Assert.True(popup.harvestlock.boxcol.enabled);
 		Assert.Equal(!cleared, popup.moleunlock.unlock.activeSelf);
 		host.Run("tap #" + popup.moleunlock.boxcol.gameObject.GetInstanceID());
-		Assert.False(Active("MiniFarmScene"));
+		host.Step(3f);
+		Assert.Equal(cleared, Active("MiniFarmScene"));
+		if (cleared) Assert.Equal(MINI_FARM.MOLE, MiniFarmData.Status);
 	}
 
 	[Theory]

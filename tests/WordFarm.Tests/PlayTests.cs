@@ -166,6 +166,20 @@ public class PlayTests
 		Assert.Empty(Fresh.Errors());
 	}
 
+	[Fact]
+	public void PlaySceneShowsItsItemsAndItsHintButtonUsesAHint()
+	{
+		Fresh.Host();	// the start grants three hints
+		var host = new Host(Application.persistentDataPath);
+		host.Start("PlayScene");
+		var items = host.Find("PlayScene").GetComponent<PlaySceneHandler>().items;
+		Assert.Equal(new[] { true, false, false }, items.Select(i => i.activeSelf));	// pick and drops wait for packs 3 and 5
+		Assert.Equal("3", items[0].transform.Find("item/text").GetComponent<TextMeshPro>().text);
+		host.Run("tap hint");
+		Assert.Equal(2, PriveLio.Wallet.GetItemCount("hint"));
+		Assert.Empty(Fresh.Errors());
+	}
+
 	// level (1,1): wheel EAST, answers EAST, SEA, EAT, special SAT
 	[Theory]
 	[InlineData("", null, "wrong")]

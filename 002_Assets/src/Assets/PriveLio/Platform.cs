@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PriveLio
 {
-	// Native platform calls. Stand-in for the native alert: it is logged and remembered, and answered "ok".
+	// Native platform calls. Stand-in for the native alert: it is logged and answered "ok".
 	public static class Platform
 	{
 		public static void Init()
