@@ -53,6 +53,11 @@ public class EditorTests
 			Assert.Equal((8, 16, "pack7", 25), (packs.Length, packs[7].levels.Length, packs[7].name, packs[7].rewardCount));
 			Assert.Equal(laid.Split('|'), packs[0].levels[1].answers);
 			Assert.DoesNotContain("record", text);
+
+			for (int i = 0; i < 5; ++i) host.Run("gui Next");
+			host.Run("gui packMove");
+			host.Run("gui Prev");	// from level 6 of 16 to a pack of 4 levels
+			Assert.Equal(("Harvest", "3"), (Field("50,870"), Field("160,870")));
 			Assert.Empty(Fresh.Errors());
 		}
 		finally

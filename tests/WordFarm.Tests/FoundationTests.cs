@@ -98,15 +98,18 @@ public class FoundationTests
 		Assert.Empty(Fresh.Errors());
 	}
 
-	[Fact]
-	public void AQueuedPopupWaitsForTheOpenOne()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AQueuedPopupWaitsForTheOpenOne(bool changeScene)
 	{
 		var host = Fresh.Host(start: false);
 		PlayerPrefs.SetInt("INIT_PLAY", 1);	// not the first launch: the main scene queues the wheel, then the event
 		host.Start();
 		Assert.True(Open("DailyWheelPopup"));
 		Assert.False(Open("HalloweenEventPopup"));
-		host.Run("send DailyWheelPopup OnClosePopup");
+		if (changeScene) Scene.ChangeTo("PackageScene");	// the scene's popups close with it
+		else host.Run("send DailyWheelPopup OnClosePopup");
 		host.Step(1f);
 		Assert.False(Open("DailyWheelPopup"));
 		Assert.True(Open("HalloweenEventPopup"));

@@ -76,7 +76,13 @@ public class ItemTests
 		Wallet.Gain("coin", 500, "SHOP");	// coins got while the shop is open
 		Run(host, "send ShopPopup OnClickClose", "wait 1");
 		Assert.False(Open("ShopPopup"));
-		Assert.Equal("510", host.Find("PlayPopup").GetComponentsInChildren<MyCoin>()[0].coinText.text);
+		var mycoin = host.Find("PlayPopup").GetComponentsInChildren<MyCoin>()[0];
+		Assert.Equal("510", mycoin.coinText.text);
+
+		int closed = 0;
+		mycoin.ShowStore(() => ++closed);
+		Run(host, "send ShopPopup OnClickClose", "wait 1", "send #" + mycoin.gameObject.GetInstanceID() + " OnClickStore", "send ShopPopup OnClickClose", "wait 1");
+		Assert.Equal(1, closed);	// a store opened without a callback does not run the last one
 		Assert.Empty(Fresh.Errors());
 	}
 

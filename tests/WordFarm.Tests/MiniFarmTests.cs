@@ -82,6 +82,18 @@ public class MiniFarmTests
 	}
 
 	[Fact]
+	public void PauseWhileAnAnswerIsJudgedKeepsOneTimer()
+	{
+		var host = Play("Mole");
+		Tap(host, true, 0.2f);
+		host.Run("send MiniFarmScene OnClickSetting");
+		host.Run("send SettingPopup OnClickResume");
+		host.Step(14f);	// the next board's 20 s timer has not run out
+		Assert.Equal(3, MiniFarmData.Life);
+		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
 	public void EggBoardIsOneEggsWordsAndScoresTheRightOne()
 	{
 		var host = Play("Egg");

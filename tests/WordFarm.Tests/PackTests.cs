@@ -1,5 +1,6 @@
 // The pack list by theme, its locks and clear shows, the level grid, and the rules they rest on.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -113,17 +114,27 @@ public class PackTests
 		Assert.Empty(Fresh.Errors());
 	}
 
+	// the level grid of a pack whose first level is cleared, every pack before it cleared
+	static Host OpenGrid(int pack)
+	{
+		var host = Fresh.Host(false);
+		for (int p = 0; p < pack; ++p)
+		{
+			Clear(p);
+			PlayerPrefs.SetInt("CW_PACK_CLEAR_SHOWN_" + p, 1);
+		}
+		PlayerPrefs.SetInt(string.Format("LV_{0}_0_point", pack), 1);
+		host.Start();
+		OpenList(host);
+		Tap(host, Shown<PackageWidget>()[pack]);
+		Until(host, () => Active("LevelPopup"));
+		return host;
+	}
+
 	[Fact]
 	public void LevelGridPlaysOpenLevels()
 	{
-		var host = Fresh.Host(false);
-		Clear(0);
-		PlayerPrefs.SetInt("LV_1_0_point", 1);
-		PlayerPrefs.SetInt("CW_PACK_CLEAR_SHOWN_0", 1);
-		host.Start();
-		OpenList(host);
-		Tap(host, Shown<PackageWidget>()[1]);
-		Until(host, () => Active("LevelPopup"));
+		var host = OpenGrid(1);
 		var levels = Shown<LevelWidget>();
 		Assert.Equal(new[] { "btn_pack_solved", "btn_pack_unlock", "btn_pack_lock", "btn_pack_lock" }, levels.Select(l => l.bg.spriteName));
 		Assert.Equal(new[] { 4, 4, 0, 0 }, levels.Select(l => l.GetComponentsInChildren<LetterWidget>().Length));
@@ -137,6 +148,22 @@ public class PackTests
 		Assert.Contains("\"Seed\\nlevel-06\"", host.Run("dump"));
 		Assert.Equal(1, CrossWordGameData.GetCurrentLevelIdx());
 		Assert.Empty(Fresh.Errors());
+	}
+
+	[Fact]
+	public void LevelNumbersKeepTheirSizeTagUnderAnyCulture()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");	// a comma for the decimal point
+		try
+		{
+			OpenGrid(2);
+			Assert.Equal(new[] { "<size=6>9</size>", "<size=5.5>10</size>" }, Shown<LevelWidget>().Take(2).Select(l => l.levelText.text));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

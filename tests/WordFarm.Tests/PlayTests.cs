@@ -53,6 +53,19 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AClearedCellLetsGoOfItsCoinOnce()
+	{
+		Fresh.Host();
+		var cell = BMPool.GetItem<CrossBoardWidget>("crossboard", null);
+		cell.Init(0, "A", 0, 0);
+		cell.SetSpecialCoin(BMPool.GetItem<MoveCoin>("movecoin", cell.transform), false);
+		cell.ShowClearCrossBoard();
+		var coin = BMPool.GetItem<MoveCoin>("movecoin", null);	// the pool hands the same coin on
+		cell.Init(1, "B", 0, 0);	// the next level
+		Assert.True(coin.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void OtherResultsChangeOnlyWhatTheyShould()
 	{
 		var host = At(0, 1);	// TEA: EAT, TEA; the dictionary also has ATE, ETA

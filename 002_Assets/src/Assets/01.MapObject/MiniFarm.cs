@@ -461,7 +461,7 @@ public class MiniFarm : MonoBehaviour
         }
         else
         {
-            if (!isFirstPlay)
+            if (!isFirstPlay && isTouch)
             {
                 StartCoroutine("CoStartTimeSet");
             }

@@ -60,7 +60,7 @@ public class MiniFarmOverHandler : MonoBehaviour
         sequence.Append(HOTween.To(mat, 0.5f, new TweenParms().Prop("color", this.bgClr)));
         sequence.Insert(0f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one * 1.1f)));
         sequence.Insert(0.25f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one * 0.9f)));
-        sequence.Insert(0.25f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one)));
+        sequence.Insert(0.5f, HOTween.To(overText.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one)));
         sequence.Play();
     }
 

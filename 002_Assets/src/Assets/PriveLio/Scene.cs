@@ -104,6 +104,7 @@ public static class Scene
 		next.gameObject.SetActive(true);
 		((IHandlerBase)next).DoDataExchange();
 		((IGameScene)next).OnEnterScene(param);
+		ShowQueued();
 	}
 
 	public static void ShowPopup(string popup, object param = null, Action<object> onClose = null)

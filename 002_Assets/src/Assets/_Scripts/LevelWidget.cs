@@ -38,7 +38,7 @@ public class LevelWidget : BMRecycler
 		{
 			fontsize = 4.5f;
 		}
-		levelText.text = string.Format("<size={0}>{1}</size>", fontsize, level);
+		levelText.text = string.Format(System.Globalization.CultureInfo.InvariantCulture, "<size={0}>{1}</size>", fontsize, level);
 
 		// LEVEL LOCK 확인
 		bool isLock = CrossWordData.IsLevelLock( packIdx, levelIdx );

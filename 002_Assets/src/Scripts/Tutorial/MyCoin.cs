@@ -154,6 +154,7 @@ public class MyCoin : MonoBehaviour
 
         if(OnCloseStore != null)
           OnCloseStore();
+        OnCloseStore = null;
     }
 
     

@@ -66,7 +66,7 @@ public class PickLetter : BMRecycler
       pls[i].transform.localPosition = new Vector3(totalgap, 0, -2);
     }
 
-    totalWidth += specificGap *(pls.Count-2);
+    totalWidth += specificGap *(pls.Count-1);
     float offx = initLetterExt - (totalWidth/2);
     pickLetterList.transform.localPosition = new Vector3(offx, 0.03f, -2);
 

@@ -205,7 +205,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 		string body = "Can anyone help me solve this puzzle? #wordfarmcross";
 
 		ShowShareExt.ShowShare(subject, body, texture, (result)=> {
-
+			Destroy (texture);
 		});
 	}
 

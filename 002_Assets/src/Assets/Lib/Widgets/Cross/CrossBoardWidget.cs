@@ -181,6 +181,7 @@ public class CrossBoardWidget : BMRecycler
 		if(specialCoin != null)
 		{
 			BMPool.Abandon(specialCoin.gameObject);
+			specialCoin = null;
 		}
 		if(butterfly != null)
 		{
@@ -200,7 +201,7 @@ public class CrossBoardWidget : BMRecycler
 
 	public void ImPossibleBlock()
 	{
-		putPossible = true;
+		putPossible = false;
 		bg.color = new Color(255, 137, 137, 255) / 255f;
 	}
 

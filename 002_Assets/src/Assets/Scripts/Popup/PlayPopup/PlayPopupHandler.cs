@@ -280,6 +280,7 @@ public class PlayPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 		string msg = "Can anyone help me solve this puzzle? #wordfarmcross";
 		ShowShareExt.ShowShare(subject, msg, screenShot, (result) => 
 		{
+			Destroy(screenShot);
 		});
 	}
 	
