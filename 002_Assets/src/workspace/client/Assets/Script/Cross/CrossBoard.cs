@@ -73,7 +73,7 @@ public class CrossBoard : MonoBehaviour
 				if( !isShow)
 				{
 					
-					cb = (CrossBoardWidget)BMPool.GetItem<CrossBoardWidget>("crossboard", boardlist.transform);
+					cb = BMPool.GetItem<CrossBoardWidget>("crossboard", boardlist.transform);
 					cb.transform.localPosition =new Vector3(x,y,-0.1f);
 						
 					cb.Init(idx, ansinfo[3][j].ToString(), updatex, updatey );
@@ -115,7 +115,7 @@ public class CrossBoard : MonoBehaviour
 					
 					if (!isShow) {
 						
-						cb = (CrossBoardWidget)BMPool.GetItem<CrossBoardWidget> ("crossboard", boardlist.transform);
+						cb = BMPool.GetItem<CrossBoardWidget> ("crossboard", boardlist.transform);
 						cb.transform.localPosition = new Vector3 (x, y, -0.1f);
 
 						cb.Init (idx, ansinfo [3] [j].ToString (), updatex, updatey);
@@ -279,7 +279,7 @@ public class CrossBoard : MonoBehaviour
 			{				
 				x = j*BoxWidth;
 	
-				CrossBoardWidget cb = (CrossBoardWidget)BMPool.GetItem<CrossBoardWidget>("crossboard", boardlist.transform);
+				CrossBoardWidget cb = BMPool.GetItem<CrossBoardWidget>("crossboard", boardlist.transform);
 
 				cb.transform.localPosition =new Vector3(x,y,-0.1f);
 
@@ -329,8 +329,7 @@ public class CrossBoard : MonoBehaviour
 
 	public List<CrossBoardWidget> GetCrossBoardList()
 	{
-		List<CrossBoardWidget> cws = new List<CrossBoardWidget> ((crossboards.ToArray ()));
-		return cws;
+		return new List<CrossBoardWidget> (crossboards.ToArray ());
 
 	}
 
@@ -338,23 +337,23 @@ public class CrossBoard : MonoBehaviour
 	{
 		List<CrossBoardWidget> clist = new List<CrossBoardWidget> ();
 
-		int x = Convert.ToInt32 (answerinfo [0]);
-		int y = Convert.ToInt32 (answerinfo [1]);
-		int lp = x * boardWidth + y;
+		int y = Convert.ToInt32 (answerinfo [0]);
+		int x = Convert.ToInt32 (answerinfo [1]);
+		int idx = y * boardWidth + x;
 
 		if (answerinfo [2] == "H") {
 			for( int i = 0 ; i < answerinfo[3].Length ; i++)
 			{
-				CrossBoardWidget cw = GetCrossBaordByIndex( lp );
+				CrossBoardWidget cw = GetCrossBaordByIndex( idx );
 				if( cw != null) clist.Add (cw);
-				lp ++;
+				idx ++;
 			}
 		} else {
 			for( int i = 0 ; i < answerinfo[3].Length ; i++)
 			{
-				CrossBoardWidget cw = GetCrossBaordByIndex( lp );
+				CrossBoardWidget cw = GetCrossBaordByIndex( idx );
 				if( cw != null) clist.Add (cw);
-				lp += boardWidth;
+				idx += boardWidth;
 			}
 
 		}
