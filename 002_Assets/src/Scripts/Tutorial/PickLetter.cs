@@ -54,13 +54,11 @@ public class PickLetter : BMRecycler
 
       if( i > 0 )
       {
-        float prevtextwidth = pls[i - 1].transform.Find ("text").GetComponent<TMPro.TextMeshPro>().bounds.extents.x;
+        float prevWidth = pls[i - 1].transform.Find ("text").GetComponent<TMPro.TextMeshPro>().bounds.extents.x;
 
-        float prevWidth =  prevtextwidth;
         float curWidth = bound.extents.x;
-        float off = specificGap;
         
-        totalgap += prevWidth + off + curWidth;
+        totalgap += prevWidth + specificGap + curWidth;
       }
       
       pls[i].transform.localPosition = new Vector3(totalgap, 0, -2);
@@ -71,8 +69,8 @@ public class PickLetter : BMRecycler
     pickLetterList.transform.localPosition = new Vector3(offx, 0.03f, -2);
 
     float dx = totalWidth / 11.2f * 640 + 34.2857f;
-    float idx = 0.25f;
-    float bgoffx = offx - initLetterExt - idx;
+    float bgPadding = 0.25f;
+    float bgoffx = offx - initLetterExt - bgPadding;
 
     int packIdx = CrossWordGameData.GetCurrentPackIdx();
 

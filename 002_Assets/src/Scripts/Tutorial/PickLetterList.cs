@@ -113,9 +113,8 @@ public class PickLetterList : MonoBehaviour
       
       if( i > 0 )
       {
-        float prevtextwidth = pls[i - 1].transform.Find ("text").GetComponent<TMPro.TextMeshPro>().bounds.extents.x;
+        float prevWidth = pls[i - 1].transform.Find ("text").GetComponent<TMPro.TextMeshPro>().bounds.extents.x;
 
-        float prevWidth =  prevtextwidth;
         float curWidth = bound.extents.x;
         
         totalgap += prevWidth + curWidth;

@@ -10,8 +10,8 @@ public class PlayVideo : MonoBehaviour
     bool isAvaiable = false;
 
 
-    string maxCountStr = PlayerPrefs.GetString("PLAY_VIDEO_TIME", "NONE");
-    if( maxCountStr.Equals("NONE") )
+    string videoTimeStr = PlayerPrefs.GetString("PLAY_VIDEO_TIME", "NONE");
+    if( videoTimeStr.Equals("NONE") )
     {
       PlayerPrefs.SetString("PLAY_VIDEO_TIME", System.DateTime.Now.ToString("yyyy/MM/dd 00:00:00"));
       isAvaiable = true;
@@ -25,7 +25,7 @@ public class PlayVideo : MonoBehaviour
       }
       else
       {
-        TimeSpan t = DateTime.Parse(System.DateTime.Now.ToString("yyyy/MM/dd 00:00:00")) - DateTime.Parse(maxCountStr);
+        TimeSpan t = DateTime.Parse(System.DateTime.Now.ToString("yyyy/MM/dd 00:00:00")) - DateTime.Parse(videoTimeStr);
         if(t.Days > 0)
         {
           PlayerPrefs.SetInt("PLAY_VIDEO_COUNT", 0);
