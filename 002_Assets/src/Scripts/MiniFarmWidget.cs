@@ -47,9 +47,9 @@ public class MiniFarmWidget : BMRecycler {
 	}
 
 
-    public void Check(bool isCollect)
+    public void Check(bool isCorrect)
     {
-        if (isCollect)
+        if (isCorrect)
         {
             check.SetSprite("obj_correct");
             widgethit.gameObject.SetActive(true);

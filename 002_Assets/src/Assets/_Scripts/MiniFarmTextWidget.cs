@@ -8,14 +8,14 @@ public class MiniFarmTextWidget : BMRecycler {
 	private bool isIcon;
 
 	private Vector3 startPos = Vector3.one;
-	public void Init(bool isCollect, bool _isIcon, Vector3 _startPos)
+	public void Init(bool isCorrect, bool _isIcon, Vector3 _startPos)
 	{
 		startPos = _startPos;
 		startPos.z = -20f;
 		Debug.Log ("minifarmText : " + startPos);
 		isIcon = _isIcon;
 		transform.position = startPos;
-		if (isCollect) {
+		if (isCorrect) {
 			icon.gameObject.SetActive (false);
 			score.text = string.Format("+{0}", 10);
 		} else {

@@ -125,7 +125,7 @@ public class CrossWordManager : MonoBehaviour {
 		}
 		pickLetterList.Clear();
 	}
-	void NotCollectPickLetter() {
+	void NotCorrectPickLetter() {
 		foreach(LetterWidget item in pickLetterList) {
 			item.WrongLetter();
 		}
@@ -154,7 +154,7 @@ public class CrossWordManager : MonoBehaviour {
 			DisablePickLetter();
 		} else if(result.Equals("wrong")) {
 			pickList.WrongPickLetter();
-			NotCollectPickLetter();
+			NotCorrectPickLetter();
 		} else if(result.Equals("bonus")) {
 			pickList.ExtraPickLetter();
 			DisablePickLetter();
