@@ -410,7 +410,7 @@ public class MiniFarm : MonoBehaviour
         Debug.Log("OnCloseMiniFarmOveer : " + result);
         Scene.SendMessage<MiniFarmSceneHandler>("DisplayMyCoin", null, SendMessageOptions.RequireReceiver);
 
-        if ((int)(MINI_FARM_CLOSE)result == 0) // goto main
+        if ((MINI_FARM_CLOSE)result == MINI_FARM_CLOSE.NONE) // goto main
         {
             
             minifarmover.ShowBlock();

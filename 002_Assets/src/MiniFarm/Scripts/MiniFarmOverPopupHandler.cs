@@ -216,8 +216,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            ALERT alertCase = ALERT.NETWORK_FAIL;
-            Scene.ShowPopup("AlertPopup", alertCase);
+            Scene.ShowPopup("AlertPopup", ALERT.NETWORK_FAIL);
             isClaim = false;
         }
         else
@@ -275,7 +274,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
 
     void ClosePopupAnimation(string sceneName, object stat, bool isBgAni)
     {
-        CoCloseMiniFarmPopup();
+        CloseMiniFarmPopup();
         StartCoroutine(CoClosePopupAnimation(sceneName, stat, isBgAni));
     }
 
@@ -377,7 +376,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
         }
     }
 
-    void CoCloseMiniFarmPopup()
+    void CloseMiniFarmPopup()
     {
         HOTween.Complete(title.transform);
         HOTween.Complete(score.transform);
@@ -465,7 +464,7 @@ public class MiniFarmOverPopupHandler : MonoBehaviour, IPopupWnd
 
     IEnumerator CoNothanks()
     {
-        CoCloseMiniFarmPopup();
+        CloseMiniFarmPopup();
         yield return new WaitForSeconds(0.25f);
         SetDisplay(false);
         StartCoroutine(CoShowMiniFarmPopup());

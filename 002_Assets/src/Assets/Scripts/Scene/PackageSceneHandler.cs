@@ -173,9 +173,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 		if (y < 0)
 			y = 0;
 
-		float yPos = y;
-
-		Vector3 target = new Vector3 (0, yPos, 0);
+		Vector3 target = new Vector3 (0, y, 0);
 		if (isAni) {			
 			Holoville.HOTween.HOTween.To(themelist.transform, 0.5f, "localPosition", target);
 		} else {

@@ -109,8 +109,7 @@ public class CrossWordWidget : BMRecycler
 
 	public void SetBoardPosition(List<CrossBoardWidget> _crossboards, float x, float y)
 	{
-		var tempList = new List<CrossBoardWidget>(_crossboards.ToArray());
-		crossboards = tempList;
+		crossboards = new List<CrossBoardWidget>(_crossboards.ToArray());
 
 		this.transform.position = new Vector3(x, y, -1f);
 

@@ -322,8 +322,7 @@ public class PackagePopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 			initPosY = 0;
 		}
 		
-		float posY = initPosY;
-		Vector3 toMove = new Vector3(0f, posY, 0f);
+		Vector3 toMove = new Vector3(0f, initPosY, 0f);
 		if (isAni)
 		{
 			HOTween.To(themelist.transform, 0.5f, "localPosition", toMove);

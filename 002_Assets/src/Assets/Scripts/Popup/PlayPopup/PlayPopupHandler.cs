@@ -267,7 +267,7 @@ public class PlayPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 		BMSoundHelper.Play("btn_click");
 		
 		renderTextureCamera.height = 400;
-		renderTextureCamera.width = (int)((float)400 * cam.aspect);
+		renderTextureCamera.width = (int)(400 * cam.aspect);
 		
 		Texture2D screenShot = null;
 		screenShot = renderTextureCamera.BuildTexture2D();

@@ -52,8 +52,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd
 		
 		int packIdx = CrossWordGameData.GetCurrentPackIdx();
 		int levelIdx = CrossWordGameData.GetCurrentLevelIdx();
-		int tmpcurrentLevelIdx = CrossWordGameData.GetCurrentTotalLevel();
-		levelcomplete.text = string.Format("Level {0} complete", tmpcurrentLevelIdx);
+		levelcomplete.text = string.Format("Level {0} complete", CrossWordGameData.GetCurrentTotalLevel());
 		
 		
 		Data.Pack pack = CrossWordData.GetPack(packIdx);
@@ -87,8 +86,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd
 		else
 		{
 			point.text = string.Format ("{0}", allpoint - currentPoint);
-			int temp = clearlevel - 1;
-			progressText.text = string.Format ("{0} {1}/{2}", packName, temp, packLen);
+			progressText.text = string.Format ("{0} {1}/{2}", packName, clearlevel - 1, packLen);
 			
 			float progressRate = (float)(clearlevel - 1)/ (float)packLen;
 			progress.GetComponent<UnityEngine.Renderer>().material.SetFloat("_Progress", progressRate * imageProgressBarRate);
@@ -154,14 +152,12 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd
 			{
 				mc.FadeOut ();
 				Vector3 pos = mc.transform.position;
-				Vector3 viewPos = new Vector3(pos.x, pos.y, pos.z);
-				mycoin.DisplayCoin (mc.gameObject, viewPos, 5, 1.0f);
+				mycoin.DisplayCoin (mc.gameObject, pos, 5, 1.0f);
 			}
 			else
 			{
 				Vector3 pos = mc.transform.position;
-				Vector3 viewPos = new Vector3(pos.x, pos.y, pos.z);
-				mycoin.DisplaySpecialCoin (mc, viewPos);
+				mycoin.DisplaySpecialCoin (mc, pos);
 			}
 		}
 		
